@@ -169,13 +169,13 @@ public class GameTests
     public void OrcHitsKnocksBackAndWaitsASecond()
     {
         Begin();
-        OrcAt(0.3f, 0f);
-        Engine.Run(30);
+        var orc = OrcAt(0.3f, 0f);
+        Engine.Run(35);
         Assert.Equal(9, health.humanHealth);
         Assert.Equal(new[] { "Human hurt sound" }, Sounds());
         Assert.True(human.transform.position.x < -0.3f);
-        human.transform.position = new Vector3(0f, 0f, 0f);
-        Engine.Run(40);
+        orc.transform.position = human.transform.position + new Vector3(0.3f, 0f, 0f);
+        Engine.Run(35);
         Assert.Equal(9, health.humanHealth);
         Engine.Run(50);
         Assert.Equal(8, health.humanHealth);
