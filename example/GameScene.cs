@@ -9,9 +9,9 @@ using UnityEngine.UI;
 /// </summary>
 public static class GameScene
 {
-    public const int humanLayer = 8;
-    public const int orcLayer = 9;
-    public const int wallLayer = 10;
+    const int humanLayer = 8;
+    const int orcLayer = 9;
+    const int wallLayer = 10;
 
     public static void Build()
     {

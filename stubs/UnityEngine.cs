@@ -342,7 +342,7 @@ namespace UnityEngine
     // the host says which keys are held
     public static class Input
     {
-        public static HashSet<KeyCode> held = new HashSet<KeyCode>();
+        internal static HashSet<KeyCode> held = new HashSet<KeyCode>();
         internal static HashSet<KeyCode> before = new HashSet<KeyCode>();
 
         public static float GetAxisRaw(string axisName)
