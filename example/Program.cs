@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -33,15 +34,30 @@ public static class Program
             else
             {
                 // key names, and a number of frames
-                var unknown = words.FirstOrDefault(w => !char.IsDigit(w[0]) && !Enum.TryParse(w, true, out KeyCode _));
+                var keys = new List<KeyCode>();
+                int frames = 1;
+                string unknown = null;
+                foreach (var word in words)
+                {
+                    if (int.TryParse(word, out var count))
+                    {
+                        frames = count;
+                    }
+                    else if (Enum.TryParse(word, true, out KeyCode key))
+                    {
+                        keys.Add(key);
+                    }
+                    else
+                    {
+                        unknown = word;
+                    }
+                }
                 if (unknown != null)
                 {
                     Console.WriteLine("no key " + unknown);
                     continue;
                 }
-                var keys = words.Where(w => !char.IsDigit(w[0])).Select(w => Enum.Parse<KeyCode>(w, true)).ToArray();
-                var frames = words.Where(w => char.IsDigit(w[0])).Select(int.Parse).DefaultIfEmpty(1).First();
-                Engine.Run(frames, keys);
+                Engine.Run(frames, keys.ToArray());
             }
             Show();
         }
