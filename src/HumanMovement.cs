@@ -39,8 +39,8 @@ public class HumanMovement : MonoBehaviour
     // variables to change attack point's position to model the direction of attack
     public float x = 1f;
     /// <summary>
-    /// Offsets from attackPoint for the hit circle. They are set again for each facing while an
-    /// attack is in progress.
+    /// Offsets from attackPoint for the hit circle. They are set for the facing when an attack
+    /// starts and again while it is in progress.
     /// </summary>
     public float y = 1f;
 
@@ -200,7 +200,7 @@ public class HumanMovement : MonoBehaviour
                     }
                 }
             }
-            else
+            if (isAttacking || Input.GetKeyDown(KeyCode.J))
             {
                 animator.SetBool("Move Left", false);
                 animator.SetBool("Move Right", false);

@@ -107,6 +107,13 @@ public class GameTests
         Engine.Run(10);
         Assert.DoesNotContain("Orc death", Sounds());
         Assert.Equal(1, player.orcCount);
+        // the first swing after turning left hits to the left
+        var left = Orcs()[1];
+        left.transform.position = human.transform.position + new Vector3(-0.75f, 0f, 0f);
+        Engine.Run(1, KeyCode.A);
+        Engine.Run(1, KeyCode.J);
+        Engine.Run(10);
+        Assert.Equal(1f, left.health);
     }
 
     [Fact]
