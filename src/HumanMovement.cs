@@ -114,8 +114,8 @@ public class HumanMovement : MonoBehaviour
     /// </summary>
     public bool isPaused;
     /// <summary>
-    /// Raised by OrcScript_2 for each kill. Victory adds one more so that the check for exactly 15
-    /// fires only once.
+    /// Raised by OrcScript_2 for each kill. Victory fires once the count reaches 15, even if one
+    /// swing takes it past 15, and then adds one more.
     /// </summary>
     public int orcCount;
     public bool isVictory;
@@ -328,7 +328,7 @@ public class HumanMovement : MonoBehaviour
         }
 
         // checking if human has killed 15 orcs
-        if (orcCount == 15) {
+        if (orcCount >= 15 && !isVictory) {
             Victory();
         }
     }
@@ -473,7 +473,7 @@ public class HumanMovement : MonoBehaviour
         victory.SetActive(true);
         restartGame.Victory();
         Time.timeScale = 1f;
-        // Raising the count past 15 keeps Update from calling Victory again on the next frame.
+        // isVictory keeps Update from calling Victory again on the next frame.
         orcCount ++;
     }
 }

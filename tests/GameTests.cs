@@ -278,6 +278,17 @@ public class GameTests
         Assert.False(Find<AudioSource>("Background music").isPlaying);
         Assert.Single(Sounds(), "victory sound");
         Assert.Equal(1f, Time.timeScale);
+        // one swing that takes the count from 14 past 15 wins too
+        Begin();
+        player.orcCount = 14;
+        foreach (var orc in Orcs().Take(2))
+        {
+            orc.health = 1f;
+            orc.transform.position = new Vector3(0.5f, 0f, 0f);
+        }
+        Engine.Run(1, KeyCode.J);
+        Engine.Run(10);
+        Assert.True(Shown("Victory"));
     }
 
     [Fact]
