@@ -284,8 +284,8 @@ public class HumanMovement : MonoBehaviour
             // for shop
             if (Input.GetKeyDown(KeyCode.I) && !instruction)
             {
-                // activeShop starts true, so the first press opens the shop. The toggle also flips
-                // isPaused, which keeps the two in step as long as the menu is closed.
+                // activeShop starts true, so the first press opens the shop. isPaused stays true
+                // while the shop or the menu is open.
                 if (activeShop)
                 {
                     shop.SetActive(true);
@@ -295,7 +295,7 @@ public class HumanMovement : MonoBehaviour
                     shop.SetActive(false);
                 }
                 activeShop = !activeShop;
-                isPaused = !isPaused;
+                isPaused = !activeShop || activeMenu;
 
                 // Time is always frozen here, even when the shop closes; the next frame with
                 // isPaused false sets it back to 1.
@@ -316,12 +316,12 @@ public class HumanMovement : MonoBehaviour
             // for pausing game menu 
             if (Input.GetKeyDown(KeyCode.Escape))
             {
-                // Escape flips the same isPaused flag the shop uses, so opening both at once turns
-                // the pause off.
+                // Escape shares isPaused with the shop, so closing one keeps the pause while the
+                // other is open.
                 menu.SetActive(!activeMenu);
                 activeMenu = !activeMenu;
 
-                isPaused = !isPaused;
+                isPaused = !activeShop || activeMenu;
 
                 Time.timeScale = 0f;
             }

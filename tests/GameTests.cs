@@ -221,9 +221,16 @@ public class GameTests
         shop.buyHealthFlask();
         Assert.Equal(new[] { "wrong" }, Sounds());
         Assert.Equal(1, coin.coinText);
+        // with the pause menu over the shop, play waits until both are closed
+        Engine.Run(1, KeyCode.Escape);
+        Engine.Run(20);
+        Assert.Equal(0.9f, orc.transform.position.x);
         Engine.Run(1, KeyCode.I);
-        Engine.Run(1);
+        Engine.Run(20);
         Assert.False(Shown("Shop"));
+        Assert.Equal(0.9f, orc.transform.position.x);
+        Engine.Run(1, KeyCode.Escape);
+        Engine.Run(1);
         Assert.Equal(1f, Time.timeScale);
     }
 
