@@ -367,6 +367,7 @@ public class HumanMovement : MonoBehaviour
 
                         // turn off knockback of human
                         isKnockBack = false;
+                        timer = 0;
                     }
                     // Ends the lock early so the player is not stuck against an obstacle.
                     lockMoving = false;
