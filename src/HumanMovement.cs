@@ -83,7 +83,7 @@ public class HumanMovement : MonoBehaviour
     // boolean to knockback Human
     public bool isKnockBack;
     /// <summary>
-    /// Never read in the code shown.
+    /// Set by no script and read by none.
     /// </summary>
     public bool isHurting;
 
